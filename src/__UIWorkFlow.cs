@@ -142,10 +142,9 @@ namespace __UIWorkFlow
 				if (iId > 0)
 				{
 					LoadOperators();
-					// The ID is overwritten with the result of the group-link call, and the
-					// operator list is reloaded only when that result is positive.
-					oOperator.ID = iId;
-					return iId;
+					// The operator keeps its ID; the operator list is reloaded only when the group
+					// links were stored.
+					return oOperator.ID;
 				}
 				return iId;
 			}
@@ -194,7 +193,7 @@ namespace __UIWorkFlow
                             // The comma goes in only after the first entry, so one removed link
                             // gives "12" and two give "12,15".
                             sRemovedGroups += string.IsNullOrEmpty(sRemovedGroups) ? string.Empty : ",";
-                            sRemovedGroups += dsSetupOperator.Tables[0].Rows[i]["PKID"].ToString();
+                            sRemovedGroups += dsSetupOperator.Tables[0].Rows[i]["UserGroupID"].ToString();
 							this.ServerTransServer.SetupDelete(this.DBConnect, BridaFen.Enterprise.Downloader.Server.SetupType.st_OperatorToUserGroup, new object[] {System.Convert.ToInt32(dsSetupOperator.Tables[0].Rows[i]["PKID"]), 0, 0});
 						}
 					}
@@ -395,7 +394,7 @@ namespace __UIWorkFlow
 							}
 							if (!bIsFound)
 							{
-                                removedGroups += (string.IsNullOrEmpty(removedGroups) ? string.Empty : ",") + oDataRow["PKID"].ToString();
+                                removedGroups += (string.IsNullOrEmpty(removedGroups) ? string.Empty : ",") + oDataRow["UserRightID"].ToString();
 								this.ServerTransServer.SetupDelete(DBConnect, BridaFen.Enterprise.Downloader.Server.SetupType.st_UserGroupToUserRight, new object[] {Convert.ToInt32(oDataRow["PKID"]), 0, 0});
 							}
 						}
