@@ -187,8 +187,9 @@ namespace Tests
             Assert.Equal(0, m_Workflow.AddOperator(null));
             Assert.False(m_Workflow.ChangeOperator(null));
             Assert.Equal(0, m_Workflow.AddUserGroup(null));
+            Assert.False(m_Workflow.ChangeUserGroup(null));
             Assert.Equal(0, m_Workflow.AddSubModule(null, 1));
-            Assert.Equal(4, Traced().Split('\n').Count(sLine => sLine.Contains("NO RESOURCE in ")));
+            Assert.Equal(5, Traced().Split('\n').Count(sLine => sLine.Contains("NO RESOURCE in ")));
         }
 
         [Fact]
