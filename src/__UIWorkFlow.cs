@@ -171,7 +171,7 @@ namespace __UIWorkFlow
 
 				System.Data.DataSet dsSetupOperator = null;
 
-				dsSetupOperator = (System.Data.DataSet)this.ServerTransServer.SetupGet(this.DBConnect, BridaFen.Enterprise.Downloader.Server.SetupType.st_OperatorToUserGroup, new object[] {oOperator.ID, 0});
+				dsSetupOperator = this.ServerTransServer.SetupGet(this.DBConnect, BridaFen.Enterprise.Downloader.Server.SetupType.st_OperatorToUserGroup, new object[] {oOperator.ID, 0});
 
 				if ((dsSetupOperator != null) && (dsSetupOperator.Tables[0].Rows.Count > 0))
 				{
@@ -200,7 +200,7 @@ namespace __UIWorkFlow
 				}
 				// The links are read again after the deletions so that the matching below sees
 				// only the links that are left.
-				dsSetupOperator = (System.Data.DataSet)this.ServerTransServer.SetupGet(this.DBConnect, BridaFen.Enterprise.Downloader.Server.SetupType.st_OperatorToUserGroup, new object[] {oOperator.ID, 0});
+				dsSetupOperator = this.ServerTransServer.SetupGet(this.DBConnect, BridaFen.Enterprise.Downloader.Server.SetupType.st_OperatorToUserGroup, new object[] {oOperator.ID, 0});
 
 				// Slot 0 holds the operator record itself, so group links start at index 1 and the
 				// array is one longer than the group count.
@@ -481,7 +481,7 @@ namespace __UIWorkFlow
 
 			// Types come from both definition sources, so the list holds the first source's types
 			// first and then the second's.
-			foreach (PanelDefinition.IPanelDefinition itm in (IEnumerable)PanelDefinitions)
+			foreach (PanelDefinition.IPanelDefinition itm in PanelDefinitions)
 			{
 				oPanelType = new CPanelType();
 				oPanelType.ID = itm.BaseObjectID;
