@@ -367,7 +367,6 @@ namespace __UIWorkFlow
 					// changed; if that change fails, the rights are not touched.
 					ds = ServerTransServer.SetupGet(this.DBConnect, BridaFen.Enterprise.Downloader.Server.SetupType.st_UserGroupToUserRight, new object[] {oUserGroup.ID, 0});
 
-					EDUIWorkflowInterfaces.IUserRight oUserRightItem = null;
 					EDUIWorkflowInterfaces.IUserRight oUserRightCompare = null;
 					EDUIWorkflowInterfaces.IUserRights oUserRightsOld = null;
 					// The old rights are collected so the second pass can tell which requested
@@ -383,9 +382,8 @@ namespace __UIWorkFlow
 							oUserRightsOld.Add(oUserRightCompare);
 
 							bIsFound = false;
-							foreach (EDUIWorkflowInterfaces.IUserRight row in oUserGroup.Rights)
+							foreach (EDUIWorkflowInterfaces.IUserRight oUserRightItem in oUserGroup.Rights)
 							{
-								oUserRightItem = row;
 								if (oUserRightItem.ID == oUserRightCompare.ID)
 								{
 									bIsFound = true;
@@ -402,14 +400,12 @@ namespace __UIWorkFlow
 
 					// Rights already linked are skipped, so only new links are added and
 					// duplicates are not created.
-					foreach (EDUIWorkflowInterfaces.IUserRight row1 in oUserGroup.Rights)
+					foreach (EDUIWorkflowInterfaces.IUserRight oUserRightItem in oUserGroup.Rights)
 					{
-						oUserRightItem = row1;
 						bIsFound = false;
-						foreach (EDUIWorkflowInterfaces.IUserRight oUserRightItems in oUserRightsOld)
+						foreach (EDUIWorkflowInterfaces.IUserRight oUserRightOld in oUserRightsOld)
 						{
-							oUserRightCompare = oUserRightItems;
-							if (oUserRightItem.ID == oUserRightCompare.ID)
+							if (oUserRightItem.ID == oUserRightOld.ID)
 							{
 								bIsFound = true;
 							}
