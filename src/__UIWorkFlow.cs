@@ -359,8 +359,8 @@ namespace __UIWorkFlow
 				if (ServerTransServer.SetupChange(DBConnect, BridaFen.Enterprise.Downloader.Server.SetupType.st_UserGroup, new object[] {oUserGroup.ID, oUserGroup.Name, oUserGroup.Description}) > 0) 
 				{
 					string groupsMsg = string.Format("The user group has been changed. User group name: {0}.", oUserGroup.Name);
-                    string setGroups = string.Empty;
-                    string removedGroups = string.Empty;
+                    string setRights = string.Empty;
+                    string removedRights = string.Empty;
 
                     DataSet ds = null;
 					// The rights linked to the group are read only after the group row itself was
@@ -392,7 +392,7 @@ namespace __UIWorkFlow
 							}
 							if (!bIsFound)
 							{
-                                removedGroups += (string.IsNullOrEmpty(removedGroups) ? string.Empty : ",") + oDataRow["UserRightID"].ToString();
+                                removedRights += (string.IsNullOrEmpty(removedRights) ? string.Empty : ",") + oDataRow["UserRightID"].ToString();
 								this.ServerTransServer.SetupDelete(DBConnect, BridaFen.Enterprise.Downloader.Server.SetupType.st_UserGroupToUserRight, new object[] {Convert.ToInt32(oDataRow["PKID"]), 0, 0});
 							}
 						}
@@ -412,11 +412,11 @@ namespace __UIWorkFlow
 						}
 						if (!bIsFound)
 						{
-                            setGroups += (string.IsNullOrEmpty(setGroups) ? string.Empty : ",") + oUserRightItem.ID.ToString();
+                            setRights += (string.IsNullOrEmpty(setRights) ? string.Empty : ",") + oUserRightItem.ID.ToString();
 							this.ServerTransServer.SetupAdd(DBConnect, BridaFen.Enterprise.Downloader.Server.SetupType.st_UserGroupToUserRight, new object[] {oUserRightItem.ID, oUserGroup.ID});
 						}
 					}
-					Log.GetLogger().Information(Log.EntryPlace.UserRightsSetForRole, string.Format("{0} Set rights: {1}; removed rights: {2}", groupsMsg, setGroups, removedGroups));
+					Log.GetLogger().Information(Log.EntryPlace.UserRightsSetForRole, string.Format("{0} Set rights: {1}; removed rights: {2}", groupsMsg, setRights, removedRights));
 					this.LoadUserGroups();
 					return true;
 				}
